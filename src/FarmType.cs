@@ -1,0 +1,5 @@
+public enum FarmType
+{
+    Wheat,
+    Corn
+}
