@@ -86,7 +86,7 @@ public class Level
         return level;
     }
 
-    public static Field_Manager Field(string name, FarmType farmType, Vector3 position)
+    static Field_Manager Field(string name, FarmType farmType, Vector3 position)
     {
         GameObject fieldObject = new GameObject(name);
         fieldObject.transform.position = position;
