@@ -40,7 +40,7 @@ public class FarmingMachineryPart : MonoBehaviour
 
     private void OnTriggerEnter(Collider other)
     {
-        if (gameObject.gameObject.activeInHierarchy && other.CompareTag("Tractor"))
+        if (gameObject.activeInHierarchy && other.CompareTag("Tractor"))
         {
             inTrigger = true;
             enterTransfrom = other.transform;
@@ -49,7 +49,7 @@ public class FarmingMachineryPart : MonoBehaviour
 
     private void OnTriggerExit(Collider other)
     {
-        if (gameObject.gameObject.activeInHierarchy && other.CompareTag("Tractor"))
+        if (gameObject.activeInHierarchy && other.CompareTag("Tractor"))
         {
             inTrigger = false;
             enterTransfrom = null;
