@@ -133,7 +133,7 @@ public class FarmingMachinery : MonoBehaviour
 
         Transform exitPoint = null;
         // Keeps the mounted type, because _machineType is reset to Tractor before the tool lookup.
-        MachineType _sType = _machineType;
+        MachineType _mountedType = _machineType;
         switch (_machineType)
         {
             case MachineType.Harvestor_Corn:
@@ -174,9 +174,9 @@ public class FarmingMachinery : MonoBehaviour
 
             // playerTools is indexed by enum value minus 2; for example, an implement with value 4
             // uses index 2. Reordering MachineType shifts this mapping.
-            Level_Manager.instance.playerTools[((int)_sType) - 2].transform.position = exitPoint.position;
-            Level_Manager.instance.playerTools[((int)_sType) - 2].transform.rotation = exitPoint.rotation;
-            Level_Manager.instance.playerTools[((int)_sType) - 2].SetActive(true);
+            Level_Manager.instance.playerTools[((int)_mountedType) - 2].transform.position = exitPoint.position;
+            Level_Manager.instance.playerTools[((int)_mountedType) - 2].transform.rotation = exitPoint.rotation;
+            Level_Manager.instance.playerTools[((int)_mountedType) - 2].SetActive(true);
         }
 
         isMounted = false;
