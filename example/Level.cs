@@ -158,10 +158,10 @@ public class Level
     }
 
     public FarmingMachineryPart Part(MachineType type) =>
-        type >= MachineType.Plaining_Machine && type <= MachineType.Trolly ? parts[(int)type - 2] : null;
+        type >= MachineType.Plaining_Machine && type <= MachineType.Trolly ? parts[type - MachineType.Plaining_Machine] : null;
 
     /// <summary>The part that works the field: the implement's, or the vehicle's own as a harvester.</summary>
-    public GameObject WorkingPart(MachineType type) => Part(type) ? equipment[(int)type - 2].InteractingObject : machinery.InteractingObject;
+    public GameObject WorkingPart(MachineType type) => Part(type) ? equipment[type - MachineType.Plaining_Machine].InteractingObject : machinery.InteractingObject;
 
     public static Crop_Entity[] Tiles(Field_Manager field) =>
         Enumerable.Range(0, field.transform.childCount).Select(index => field.transform.GetChild(index).GetComponent<Crop_Entity>()).ToArray();

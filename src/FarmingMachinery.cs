@@ -174,9 +174,9 @@ public class FarmingMachinery : MonoBehaviour
 
             // playerTools is indexed by enum value minus 2; for example, an implement with value 4
             // uses index 2. Reordering MachineType shifts this mapping.
-            Level_Manager.instance.playerTools[((int)_mountedType) - 2].transform.position = exitPoint.position;
-            Level_Manager.instance.playerTools[((int)_mountedType) - 2].transform.rotation = exitPoint.rotation;
-            Level_Manager.instance.playerTools[((int)_mountedType) - 2].SetActive(true);
+            Level_Manager.instance.playerTools[_mountedType - MachineType.Plaining_Machine].transform.position = exitPoint.position;
+            Level_Manager.instance.playerTools[_mountedType - MachineType.Plaining_Machine].transform.rotation = exitPoint.rotation;
+            Level_Manager.instance.playerTools[_mountedType - MachineType.Plaining_Machine].SetActive(true);
         }
 
         isMounted = false;
